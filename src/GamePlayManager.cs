@@ -286,6 +286,7 @@ public class GamePlayManager : MonoBehaviour {
 	#region Onclick Functions
 	public void OnAccelSliderClick()
 	{
+		OnAccelerometerSlider ();
 	}
 
 	public void OnDirectionChnageSliderClick()
@@ -857,6 +858,7 @@ public class GamePlayManager : MonoBehaviour {
 	{
 		_SpeedLimitText = GameObject.Find ("MaxSpeedText").GetComponent<Text> ();
 		_SpeedLimitText.text = "" + speedLimit;
+		TrainMovementScript.Instance.m_iSpeedLimiterValue = speedLimit;
 	}
 
 	public void OnSignalBroke()
@@ -1240,7 +1242,8 @@ public class GamePlayManager : MonoBehaviour {
 	}
 	void showrateandshare()
 	{
-
+		if (GlobalVariables.mGameState == eGAME_STATE.LevelComplete)
+			CheckForRateOrSharePopUp ();
 	}
 	private void RequestToHideStationObject(int stationTriggerVal)
 	{
@@ -1593,6 +1596,7 @@ public class GamePlayManager : MonoBehaviour {
 
 	void OnUpdateTotalCoin(int _value)
 	{
+		_LF_TotalCoins.GetComponent<Text> ().text = "" + _value;
 	}
 	void OnUpdateDistance(float _value)
 	{
@@ -1678,6 +1682,9 @@ public class GamePlayManager : MonoBehaviour {
 	#region // rate
 	void CheckForRateOrSharePopUp()
 	{
+		OnShowRatePopUp ();
+		if (GlobalVariables.mGameState != eGAME_STATE.Rate)
+			OnSharePopUp ();
 	}
 
 	void OnShowRatePopUp()
@@ -1750,7 +1757,9 @@ public class GamePlayManager : MonoBehaviour {
 
 	public void OnExitClick()
 	{
-		
+		_ExitState = GlobalVariables.mGameState;
+		SetToVisibleLayer (_ExitPopUp.transform);
+		_ExitPopUp.CallAllAnims ();
 	}
 
 	public void OnPlayOnClick()
