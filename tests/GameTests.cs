@@ -100,9 +100,10 @@ public class GameTests {
 		Assert.InRange (int.Parse (speed.text), 35, 45);
 		Assert.Equal (Color.white, speed.color);
 		Assert.True (SoundController.Instance._TrainSlow.isPlaying);
-		Run (host, "SetSpeedLimit 30", "wait 1");
+		Run (host, "SetSpeedLimit 30", "wait 0.2");
 		Assert.Equal ("30", Host.Text ("MaxSpeedText"));
 		Assert.Equal (Color.red, speed.color);
+		host.Do ("wait 1");
 		Assert.True (SoundController.Instance._TrainFast.isPlaying);
 		Run (host, "Accelerometer -1", "wait 4");
 		Assert.Equal ("0", speed.text);
@@ -289,7 +290,9 @@ public class GameTests {
 		Assert.True (Train.Engine.transform.localPosition.z < crashPoint - 1);
 		Near (back, Train.Engine.transform.localPosition);
 		Near (compartmentBack, Train.compartments [0].pivot.localPosition);
-		Run (host, "wait 1", "crash", "wait 0.6");
+		Run (host, "Accelerometer 1", "wait 1");
+		Assert.True (Train.m_fTrainSpeed > 0);
+		Run (host, "crash", "wait 0.6");
 		Assert.False (Game.Revive.activeSelf);
 		Assert.True (On ("LevelFailed"));
 	}
