@@ -38,9 +38,9 @@ public static class GameplayScene {
 		doorButtons.btnDoor [1].AddComponent<AudioSource> ();
 		doorButtons.btnDoor [1].SetActive (false);
 
-		PopUp ("LevelComplete", "NextLevel", "Retry", "Home", "Share", "MoreGames", "BTN_FACEBOOK", "BTN_YOUTUBE", "BTN_RATEUS", "BTN_VIDEOWATCH", "NoAds");
+		Transform complete = PopUp ("LevelComplete", "NextLevel", "Retry", "Home", "Share", "MoreGames", "BTN_FACEBOOK", "BTN_YOUTUBE", "BTN_RATEUS", "BTN_VIDEOWATCH", "NoAds").transform;
 		foreach (string text in new[] { "LC_XP1", "LC_XP2", "LC_XP3", "LC_XPEarned", "LC_RewardEarned", "LC_LevleNo" })
-			Make<Text> (text, GameObject.Find ("LevelComplete").transform);
+			Make<Text> (text, complete);
 		Transform failed = PopUp ("LevelFailed", "Retry", "Home", "MoreGames", "BTN_WATCH_UNLOCK").transform;
 		foreach (string text in new[] { "LF_Coins", "LF_Distance", "LF_TotalCoins" })
 			Make<Text> (text, failed);
