@@ -109,6 +109,7 @@ public class GamePlayManager : MonoBehaviour {
 		IsInstructionAvlaiable = false;
 		PlayerPrefs.SetInt ("Player_TutorialDone", 1);
 		isTutorialCompletePopUpShow = false;
+		NewTutorialUI.SetActive (false);
 
 
 	}

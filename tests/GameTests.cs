@@ -425,6 +425,7 @@ public class GameTests {
 		Assert.True (Game.NewTutorialUI.activeSelf && GameTimerHandler.Instance.isTimmerUpdate);
 		Assert.Null (GameObject.Find ("Break"));
 		host.Do ("ContinueLevelAfterTutorial");
+		Assert.False (Game.NewTutorialUI.activeSelf);
 		Assert.Equal (1, PlayerPrefs.GetInt ("Player_TutorialDone"));
 		Run (host, "SetInstructionVisibleOnTrigger ChangeDirection_Left", "wait 0.3");
 		Assert.Equal (eGAME_STATE.Instruction, GlobalVariables.mGameState);
