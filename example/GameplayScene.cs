@@ -109,7 +109,10 @@ public static class GameplayScene {
 			level._characterInStation [i] = new StationCharacter { _Character = passenger, isStationObjectOnLeftSide = true };
 		}
 		level._stationCharacterInfo = new[] { Station (300), Station (600) };
-		GameObject leaving = Passenger (null, 0, -1000);
+		// The leaving passenger is a prefab: it is not in view until the game makes copies of it.
+		GameObject prefabs = Make ("Prefabs");
+		prefabs.SetActive (false);
+		GameObject leaving = Passenger (prefabs.transform, 0, -1000);
 		level._Characters = new[] {
 			new LeaveCharacters { _Character = leaving, isLeftSide = true, _EndPoint = Make ("Exit", engine, -8, 0) },
 			new LeaveCharacters { _Character = leaving, isLeftSide = false, _EndPoint = Make ("Exit", engine, 8, -6) }
