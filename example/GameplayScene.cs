@@ -22,7 +22,7 @@ public static class GameplayScene {
 		Make<Text> ("Timer", hud.transform).gameObject.AddComponent<GameTimerHandler> ();
 		PointerHandler progress = Make<Slider> ("Progress", hud.transform).gameObject.AddComponent<PointerHandler> ();
 		progress._LevelStart = Make ("LevelStart").transform;
-		progress._LevelEnd = Make ("LevelEnd", null, 0, 700).transform;
+		progress._LevelEnd = Make ("LevelEnd", null, 0, isReverseLevel ? -700 : 700).transform;
 		GameObject warning = Make ("WarningText", hud.transform);
 		warning.AddComponent<RectTransform> ();
 		warning.AddComponent<Text> ();
