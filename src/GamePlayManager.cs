@@ -767,7 +767,7 @@ public class GamePlayManager : MonoBehaviour {
 			GlobalVariables.mCameraMode = e_CAMERA_MODE.FrontView;
 			break;
 		case 2:
-			GlobalVariables.mCameraMode = e_CAMERA_MODE.FrontView;
+			GlobalVariables.mCameraMode = e_CAMERA_MODE.TrainFullView;
 			break;
 		case 3:
 			GlobalVariables.mCameraMode = e_CAMERA_MODE.TrainFullView;
@@ -845,9 +845,8 @@ public class GamePlayManager : MonoBehaviour {
 			"y", OnWarningTextYPosition +400, "time", 1.5f,
 		"delay", delay, "easetype", iTween.EaseType.linear));
 		_WarningText.color = _color;
-		// The text clears after 1.5 seconds. A nonzero delay still clears it at 1.5 seconds, which
-		// can happen before the move ends.
-		Invoke ("disableWaringingText", 1.5f);
+		// The text clears when the move ends, 1.5 seconds after the delay.
+		Invoke ("disableWaringingText", 1.5f + delay);
 	}
 
 	void disableWaringingText()
@@ -985,8 +984,8 @@ public class GamePlayManager : MonoBehaviour {
 			coinsRewards = _scrLevelData.mi_CoinReward3;
 		}
 		coinsColledted = coinsRewards;
-		// Coins for the stars reached so far are added to the stored total on every failure,
-		// including failures that end in a revive.
+		// Coins for the stars reached so far are added to the stored total on every failure;
+		// ReviveOnSuccess takes them back, as the level goes on.
 		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsColledted);
 
 		// The first failure in a scene offers the revive popup. A later failure goes straight to
@@ -1357,8 +1356,7 @@ public class GamePlayManager : MonoBehaviour {
 			unlockedStars = 2;
 		}
 		_LC_Rewards.GetComponent<Text> ().text = string.Empty +coinsColledted;
-		// This adds to the stored coin total a second time, on top of any failure-path credit. The
-		// delayed call happens 0.9 seconds after calculateStarsAndCoinsGained.
+		// The delayed call happens 0.9 seconds after calculateStarsAndCoinsGained.
 		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsColledted);
 		#endregion
 		#region // Stars Gained..
@@ -1516,6 +1514,7 @@ public class GamePlayManager : MonoBehaviour {
 	public void ReviveOnSuccess()
 	{
 		SetCameraBasedOnTag (0);
+		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")-coinsColledted);
 		TrainCollisionHandler[] collisionHandlers = TrainMovementScript.Instance.gameObject.GetComponentsInChildren<TrainCollisionHandler> ();
 		for (int i = 0; i < collisionHandlers.Length; i++) {
 			if (collisionHandlers [i].particleBlast) {
@@ -1560,8 +1559,6 @@ public class GamePlayManager : MonoBehaviour {
 
 		Debug.Log ("EnableLevelFailedPopUp");
 
-		// Forces the selected train to index 2 before reading its watch-to-unlock count.
-		GlobalVariables.i_CurrentTrainSelected = 2;
 		WatchVideoUnlockUpdate ();
 
 		RequestToCounter(_LF_Coins.gameObject, 0f, 	InGameCoins,			1f,0f,"OnUpdateInGame");

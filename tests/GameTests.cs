@@ -301,13 +301,14 @@ public class GameTests {
 	public void FailedScreenAfterARefusedReviveShowsItsCountersAndTheWatchToUnlockText()
 	{
 		Host host = Drive ();
+		PlayerPrefs.SetString (GlobalVariables.VideoToUnlock, "2333");
 		Run (host, "Accelerometer 1", "wait 3", "crash", "wait 0.6", "BtnClose", "wait 2.5");
 		Assert.False (Game.Revive.activeSelf);
 		Assert.True (On ("LevelFailed") && !On ("HUD-Display"));
 		Assert.Equal ("0", Host.Text ("LF_Coins"));
 		Assert.Equal (Host.Text ("XPGained") + "Km", Host.Text ("LF_Distance"));
 		Assert.Equal ("700", Host.Text ("LF_TotalCoins"));
-		Assert.Equal ("Watch 3 videos to unlock", Host.Text ("WatchText"));
+		Assert.Equal ("Watch 2 videos to unlock", Host.Text ("WatchText"));
 		host.Do ("OnButtonClick Home");
 		Assert.Equal ("MenuScene", GlobalVariables.sSceneToBeLoaded);
 	}
