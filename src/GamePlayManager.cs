@@ -91,10 +91,10 @@ public class GamePlayManager : MonoBehaviour {
 		InGameCoins = 0;
 		InGameDistance = 0;
 		mb_IsGameStarted = false;
-		disableWaringingText ();
+		disableWarningText ();
 		SoundController.Instance.playTrainCrowd ();
 
-		GAinedXp = 0;
+		GainedXp = 0;
 		ShowAdsOnGameStart ();
 	}
 
@@ -846,10 +846,10 @@ public class GamePlayManager : MonoBehaviour {
 		"delay", delay, "easetype", iTween.EaseType.linear));
 		_WarningText.color = _color;
 		// The text clears when the move ends, 1.5 seconds after the delay.
-		Invoke ("disableWaringingText", 1.5f + delay);
+		Invoke ("disableWarningText", 1.5f + delay);
 	}
 
-	void disableWaringingText()
+	void disableWarningText()
 	{
 		_WarningText.text = string.Empty;
 		_WarningText.gameObject.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
@@ -983,16 +983,16 @@ public class GamePlayManager : MonoBehaviour {
 		} else if (unlockedStars == 3) {
 			coinsRewards = _scrLevelData.mi_CoinReward3;
 		}
-		coinsColledted = coinsRewards;
+		coinsCollected = coinsRewards;
 		// Coins for the stars reached so far are added to the stored total on every failure;
 		// ReviveOnSuccess takes them back, as the level goes on.
-		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsColledted);
+		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsCollected);
 
 		// The first failure in a scene offers the revive popup. A later failure goes straight to
 		// the failed screen because hasShownWatchVideo stays true until the scene reloads.
 		if (!hasShownWatchVideo) {
 			hasShownWatchVideo = true;
-			Invoke ("EnableReviePopup", 0.5f);
+			Invoke ("EnableRevivePopup", 0.5f);
 		} else {
 			Invoke ("EnableLevelFailedPopUp", 0.5f);
 		}
@@ -1021,7 +1021,7 @@ public class GamePlayManager : MonoBehaviour {
 
 	[Space (10)]
 	Vector3 StartTouchPos;
-	Vector3 CurrectTouchPos;
+	Vector3 CurrentTouchPos;
 
 	bool isStaticCamera;
 	[HideInInspector]
@@ -1101,7 +1101,7 @@ public class GamePlayManager : MonoBehaviour {
 	GUITexture _gHornImg;
 	int _iCurrentStationIndex;
 	int cameraOldTag;
-	static int coinsColledted;
+	static int coinsCollected;
 
 	//collect XP during entire level..
 	float mf_TimerToCalculateXP;
@@ -1125,7 +1125,7 @@ public class GamePlayManager : MonoBehaviour {
 	private GameObject _star2;
 	private GameObject _star3;
 
-	public static int GAinedXp;
+	public static int GainedXp;
 	public static bool InPlayArea;
 	int count = 3;
 	#endregion
@@ -1325,7 +1325,7 @@ public class GamePlayManager : MonoBehaviour {
 			}
 		}
 
-		coinsColledted = coinsRewards;
+		coinsCollected = coinsRewards;
 
 		///delay the call..
 		Invoke ("SetXPandStarsCount", 0.9f);
@@ -1351,13 +1351,13 @@ public class GamePlayManager : MonoBehaviour {
 		#region // Coins Gained
 		// When no coin reward was set, which includes zero stars, the complete screen still
 		// credits 1000 coins and records 2 stars for the level.
-		if (coinsColledted == 0) {
-			coinsColledted = 1000;
+		if (coinsCollected == 0) {
+			coinsCollected = 1000;
 			unlockedStars = 2;
 		}
-		_LC_Rewards.GetComponent<Text> ().text = string.Empty +coinsColledted;
+		_LC_Rewards.GetComponent<Text> ().text = string.Empty +coinsCollected;
 		// The delayed call happens 0.9 seconds after calculateStarsAndCoinsGained.
-		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsColledted);
+		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")+coinsCollected);
 		#endregion
 		#region // Stars Gained..
 		if (PlayerPrefs.GetInt("Player_StarLevel" + GlobalVariables.iCurrentLevel) < unlockedStars)
@@ -1426,7 +1426,7 @@ public class GamePlayManager : MonoBehaviour {
 
 
 		// Once three stars are reached, the star count is frozen. Later XP losses from the horn or
-		// signals no longer lower unlockedStars or GAinedXp, though the XP text still updates.
+		// signals no longer lower unlockedStars or GainedXp, though the XP text still updates.
 		if(previousStarsCount >= 3){
 			return;
 		}
@@ -1444,7 +1444,7 @@ public class GamePlayManager : MonoBehaviour {
 			previousStarsCount = 0;
 
 		unlockedStars = previousStarsCount;
-		GAinedXp = mi_XPPoint;
+		GainedXp = mi_XPPoint;
 	}
 
 	int xpToDisplay;
@@ -1488,7 +1488,7 @@ public class GamePlayManager : MonoBehaviour {
 	}
 
 	#region Revive
-	void EnableReviePopup()
+	void EnableRevivePopup()
 	{
 		Revive.SetActive (true);
 		SetToInVisibleLayer (_GamePlayUI);
@@ -1514,7 +1514,7 @@ public class GamePlayManager : MonoBehaviour {
 	public void ReviveOnSuccess()
 	{
 		SetCameraBasedOnTag (0);
-		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")-coinsColledted);
+		PlayerPrefs.SetInt ("sTotalCoinsAvaliable",PlayerPrefs.GetInt ("sTotalCoinsAvaliable")-coinsCollected);
 		TrainCollisionHandler[] collisionHandlers = TrainMovementScript.Instance.gameObject.GetComponentsInChildren<TrainCollisionHandler> ();
 		for (int i = 0; i < collisionHandlers.Length; i++) {
 			if (collisionHandlers [i].particleBlast) {
@@ -1602,7 +1602,7 @@ public class GamePlayManager : MonoBehaviour {
 	}
 	void OnUpdateInGame(int _value)
 	{
-		_LF_Coins.GetComponent<Text> ().text = "" + coinsColledted;
+		_LF_Coins.GetComponent<Text> ().text = "" + coinsCollected;
 	}
 
 
@@ -2019,9 +2019,9 @@ public class GamePlayManager : MonoBehaviour {
 	{
 		Debug.Log ("OnStationLeaveTrain");
 		GameTimerHandler.Instance.isTimmerUpdate = false;
-		LeaveCharacters[] leaveCharater = null;
+		LeaveCharacters[] leaveCharacters = null;
 		//assign the characters to the door points. but dont lerp
-		leaveCharater = LevelManager.Instance._Characters;
+		leaveCharacters = LevelManager.Instance._Characters;
 		int len = LevelManager.Instance._Characters.Length;
 		if (len == 0)
 		{
@@ -2032,7 +2032,7 @@ public class GamePlayManager : MonoBehaviour {
 		GameObject nearestPoint = null;
 		for (int i = 0; i < len; i++)
 		{
-			bool isLeft = leaveCharater[i].isLeftSide;
+			bool isLeft = leaveCharacters[i].isLeftSide;
 			//assign to the nearest door point
 			previousDistance = 1000;
 			nearestPoint = null;
@@ -2046,14 +2046,14 @@ public class GamePlayManager : MonoBehaviour {
 					// Leaving characters spawn at the door point with the same index as the
 					// character. Each side's door-point array therefore needs at least as many
 					// entries as LevelManager._Characters.
-					c_obj = Instantiate(leaveCharater[i]._Character,
+					c_obj = Instantiate(leaveCharacters[i]._Character,
 					TrainMovementScript.Instance._LeftSideDoorPoints[i].transform.position,
 					 TrainMovementScript.Instance._LeftSideDoorPoints[i].transform.rotation);
 					endPoint = LevelManager.Instance._Characters[i]._EndPoint;
 				}
 				else
 				{
-					c_obj = Instantiate(leaveCharater[i]._Character,
+					c_obj = Instantiate(leaveCharacters[i]._Character,
 					TrainMovementScript.Instance._RightSideDoorPoints[i].transform.position,
 					 TrainMovementScript.Instance._RightSideDoorPoints[i].transform.rotation);
 					endPoint = LevelManager.Instance._Characters[i]._EndPoint;
