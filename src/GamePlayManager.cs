@@ -662,10 +662,10 @@ public class GamePlayManager : MonoBehaviour {
 
 		// Reads one digit from the stored string at the selected train's index. That index must
 		// lie within the string and the character there must be a digit, or Parse throws.
-		int i = int.Parse (PlayerPrefs.GetString (GlobalVariables.VideoToUnlock).ToCharArray () [GlobalVariables.i_CurrentTrainSelected].ToString ());
-		if (i>0) {
+		int videosToWatch = int.Parse (PlayerPrefs.GetString (GlobalVariables.VideoToUnlock).ToCharArray () [GlobalVariables.i_CurrentTrainSelected].ToString ());
+		if (videosToWatch>0) {
 			_watchVideo.gameObject.SetActive (true);
-			_watchVideo.GetComponentInChildren<Text>().text = "Watch "+i+" videos to unlock";
+			_watchVideo.GetComponentInChildren<Text>().text = "Watch "+videosToWatch+" videos to unlock";
 		}
 		else
 		_watchVideo.gameObject.SetActive (false);
@@ -1979,11 +1979,11 @@ public class GamePlayManager : MonoBehaviour {
 				// Walk time is half the distance, so characters move at 2 units per second. For
 				// example, a door 6 units away takes 3 seconds.
 				float time = previousDistance / 2;
-				CharacterAnimSelector temp = c_obj.GetComponent<CharacterAnimSelector>();
-				temp.SetAllStateFalse();
-				temp.walk = true;
-				temp.NormalWalk = true;
-				temp._changeState = true;
+				CharacterAnimSelector animSelector = c_obj.GetComponent<CharacterAnimSelector>();
+				animSelector.SetAllStateFalse();
+				animSelector.walk = true;
+				animSelector.NormalWalk = true;
+				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.1f, "easetype", iTween.EaseType.linear
 				   , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
@@ -1995,18 +1995,18 @@ public class GamePlayManager : MonoBehaviour {
 		StartCoroutine(ieRequestToDisableCharacter(characterInStation));
 
 	}
-	IEnumerator ieRequestToDisableCharacter(CharacterInfo[] aa)
+	IEnumerator ieRequestToDisableCharacter(CharacterInfo[] characters)
     {
 		// Characters are hidden 3 seconds after boarding, whether or not their walk finished. Any
 		// remaining iTween is removed first so it can't keep moving a hidden object.
 		yield return new WaitForSeconds(3);
-		for (int i = 0; i < aa.Length; i++)
+		for (int i = 0; i < characters.Length; i++)
 		{
-			if (aa[i]._Character.GetComponent<iTween>())
+			if (characters[i]._Character.GetComponent<iTween>())
 			{
-				Destroy(aa[i]._Character.GetComponent<iTween>());
+				Destroy(characters[i]._Character.GetComponent<iTween>());
 			}
-			aa[i]._Character.SetActive(false);
+			characters[i]._Character.SetActive(false);
 		}
 	}
 
@@ -2070,10 +2070,10 @@ public class GamePlayManager : MonoBehaviour {
 			if (nearestPoint)
 			{
 				float time = previousDistance / 2;
-				CharacterAnimSelector temp = c_obj.GetComponent<CharacterAnimSelector>();
-				temp.walk = true;
-				temp.NormalWalk = true;
-				temp._changeState = true;
+				CharacterAnimSelector animSelector = c_obj.GetComponent<CharacterAnimSelector>();
+				animSelector.walk = true;
+				animSelector.NormalWalk = true;
+				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.0f, "easetype", iTween.EaseType.linear
 					, "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
@@ -2135,11 +2135,11 @@ public class GamePlayManager : MonoBehaviour {
 				// Stops the character's existing HOTween path before the iTween walk so the two
 				// motions don't fight.
 				h.Kill();
-				CharacterAnimSelector temp = c_obj.GetComponent<CharacterAnimSelector>();
-				temp.SetAllStateFalse();
-				temp.walk = true;
-				temp.NormalWalk = true;
-				temp._changeState = true;
+				CharacterAnimSelector animSelector = c_obj.GetComponent<CharacterAnimSelector>();
+				animSelector.SetAllStateFalse();
+				animSelector.walk = true;
+				animSelector.NormalWalk = true;
+				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.1f, "easetype", iTween.EaseType.linear
 				  , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
@@ -2152,16 +2152,16 @@ public class GamePlayManager : MonoBehaviour {
 
 		
 	}
-	IEnumerator ieRequestToDisableStationCharacter(StationCharacter[] aa)
+	IEnumerator ieRequestToDisableStationCharacter(StationCharacter[] characters)
 	{
 		yield return new WaitForSeconds(3);
-		for (int i = 0; i < aa.Length; i++)
+		for (int i = 0; i < characters.Length; i++)
 		{
-			if (aa[i]._Character.GetComponent<iTween>())
+			if (characters[i]._Character.GetComponent<iTween>())
 			{
-				Destroy(aa[i]._Character.GetComponent<iTween>());
+				Destroy(characters[i]._Character.GetComponent<iTween>());
 			}
-			aa[i]._Character.SetActive(false);
+			characters[i]._Character.SetActive(false);
 
 		}
 
