@@ -212,8 +212,7 @@ public class GamePlayManager : MonoBehaviour {
 
 	Sprite getTextureForCurrentLevel()
 	{
-		Sprite mSprite = new Sprite ();
-		return mSprite;
+		return new Sprite ();
 	}
 
 	#endregion
@@ -967,7 +966,7 @@ public class GamePlayManager : MonoBehaviour {
 	{
 		Debug.Log (" show fail " + GlobalVariables.mGameState);
 		// This returns unless the state is already LevelFailed, so callers must set the state
-		// before calling. ShowFailRef does this at 1676.
+		// before calling. ShowFailRef does this.
 		if (GlobalVariables.mGameState != eGAME_STATE.LevelFailed)
 			return;
 
@@ -1284,9 +1283,9 @@ public class GamePlayManager : MonoBehaviour {
 		if (GlobalVariables.iNextLevelToUnlock > GlobalVariables.iTotalLevels) {
 			GlobalVariables.iNextLevelToUnlock =GlobalVariables.iTotalLevels;
 		} 
-		// Unlocks progress only forward and never past 30 unlocked levels.
+		// Unlocks progress only forward and never past iTotalLevels unlocked levels.
 		if (PlayerPrefs.GetInt (GlobalVariables.sTotalUnlockedLevels) < GlobalVariables.iNextLevelToUnlock
-		    && PlayerPrefs.GetInt (GlobalVariables.sTotalUnlockedLevels) < 30) {
+		    && PlayerPrefs.GetInt (GlobalVariables.sTotalUnlockedLevels) < GlobalVariables.iTotalLevels) {
 			PlayerPrefs.SetInt (GlobalVariables.sTotalUnlockedLevels, GlobalVariables.iNextLevelToUnlock);
 			Debug.Log("Unlocked"+ GlobalVariables.iNextLevelToUnlock);
 		}
@@ -1561,9 +1560,9 @@ public class GamePlayManager : MonoBehaviour {
 
 		WatchVideoUnlockUpdate ();
 
-		RequestToCounter(_LF_Coins.gameObject, 0f, 	InGameCoins,			1f,0f,"OnUpdateInGame");
-		RequestToCounter(_LF_Distance.gameObject,0f,InGameDistance,			1f,0.5f,"OnUpdateDistance");
-		RequestToCounter(_LF_Coins.gameObject, 0f,	GameManager.Instance.totalCoins,1f,1f,"OnUpdateTotalCoin");
+		RequestToCounter(_LF_Coins, 0f, 	InGameCoins,			1f,0f,"OnUpdateInGame");
+		RequestToCounter(_LF_Distance,0f,InGameDistance,			1f,0.5f,"OnUpdateDistance");
+		RequestToCounter(_LF_Coins, 0f,	GameManager.Instance.totalCoins,1f,1f,"OnUpdateTotalCoin");
 
 
 		InPlayArea = false;
@@ -1986,8 +1985,8 @@ public class GamePlayManager : MonoBehaviour {
 				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.1f, "easetype", iTween.EaseType.linear
-				   , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
-				   "oncompleteparams", c_obj.gameObject));
+				   , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj,
+				   "oncompleteparams", c_obj));
 			}
 		}
 
@@ -2076,8 +2075,8 @@ public class GamePlayManager : MonoBehaviour {
 				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.0f, "easetype", iTween.EaseType.linear
-					, "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
-					"oncompleteparams", c_obj.gameObject));
+					, "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj,
+					"oncompleteparams", c_obj));
 			}
 		}
 	}
@@ -2142,8 +2141,8 @@ public class GamePlayManager : MonoBehaviour {
 				animSelector._changeState = true;
 				iTween.MoveTo(c_obj, iTween.Hash("position", nearestPoint.transform.position, "time", time,
 					"delay", 0.1f, "easetype", iTween.EaseType.linear
-				  , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj.gameObject,
-				  "oncompleteparams", c_obj.gameObject));
+				  , "orienttopath", true, "oncomplete", "OnTargetComplete", "oncompletetarget", c_obj,
+				  "oncompleteparams", c_obj));
 			}
 		}
 
